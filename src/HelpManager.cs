@@ -102,7 +102,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
 						// changes.
 						languageManager.Advice(this);
 
-						this.LocalID = "en";
+						this.LocalID = languageManager.CultureName;
 					}
 				}
 				else
