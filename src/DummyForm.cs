@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
 {
 	/// <summary>
-	/// The plain modal dialog that AcquireServices shows; its OK button closes it.
+	/// The plain modal dialog that AcquireServices shows when showDummyDialog is set; its OK button closes it.
 	/// </summary>
 	public class DummyForm : Form
 	{

@@ -31,7 +31,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
 		/// Used as the language folder until a language manager sets LocalID.
 		/// </summary>
 		private string helpLocalID = "en";  //default value for English.
-    protected bool showDummyDialog = true;
+    protected bool showDummyDialog = false;
 
     /// <summary>
     /// Serves only as an owner for help windows when the caller passes no parent.
@@ -71,8 +71,8 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
 			{
         if (showDummyDialog)
         {
-          DummyForm m = new DummyForm();
-          m.ShowDialog();
+          using (DummyForm m = new DummyForm())
+            m.ShowDialog();
         }
 
 				IComponentIntegrator componentIntegrator = pUnkRunContext as IComponentIntegrator;
@@ -157,7 +157,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
       }
       else
       {
-        MsgLog.LogWarningMessage("Help file: " + (HelpFileName != null ? HelpFileName : "null") + " did not exist");
+        MsgLog.LogWarningMessage("Help file: " + String.Format("{0}\\{1}\\{2}\\{3}", this.rootPath, this.helpPath, this.helpLocalID, this.helpFile) + " or " + EnglishHelpFile + " did not exist");
       }
       Cursor.Current = oldCursor;
 	  }

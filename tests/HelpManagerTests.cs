@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 using Lornevia.CommonAndInterfaces.ManagedInterfaces;
 using Lornevia.CommonAndInterfaces.Interop.StatusMessageManagement;
@@ -79,6 +80,10 @@ namespace Lornevia.FormsAndControls.HelpMgr.Tests
 			RecordingHelpManager helpManager = this.Acquire(new RunContext(this.root));
 			helpManager.ShowHelp(null, "1_X");
 			Assert.Equal(this.root + @"\Help\sv\app.chm", helpManager.HelpFileName);
+			Thread acquiring = new Thread(() => new HelpManager().AcquireServices(new RunContext(this.root)));
+			acquiring.IsBackground = true;
+			acquiring.Start();
+			Assert.True(acquiring.Join(10000), "AcquireServices waits on a dialog");
 		}
 
 		[Fact]
