@@ -140,7 +140,8 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
       // The file for the current language is tried first, then the English one. The path is
       // root\helpPath\localID\helpFile, so LoadConfiguration and AcquireServices must have run
       // first.
-      string HelpFileName = FindHelpFile(String.Format("{0}\\{1}\\{2}\\{3}", this.rootPath, this.helpPath, this.helpLocalID, this.helpFile), EnglishHelpFile);
+      string LocalHelpFile = String.Format("{0}\\{1}\\{2}\\{3}", this.rootPath, this.helpPath, this.helpLocalID, this.helpFile);
+      string HelpFileName = FindHelpFile(LocalHelpFile, EnglishHelpFile);
 
       if (!String.IsNullOrEmpty(HelpFileName))
       {
@@ -157,7 +158,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
       }
       else
       {
-        MsgLog.LogWarningMessage("Help file: " + String.Format("{0}\\{1}\\{2}\\{3}", this.rootPath, this.helpPath, this.helpLocalID, this.helpFile) + " or " + EnglishHelpFile + " did not exist");
+        MsgLog.LogWarningMessage("Help file: " + LocalHelpFile + " or " + EnglishHelpFile + " did not exist");
       }
       Cursor.Current = oldCursor;
 	  }
