@@ -218,25 +218,25 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
     /// <param name="helpTopic">helptopic</param>
     protected virtual void ShowHelp(object parent, string helpFileName, string helpTopic)
     {
-      System.Windows.Forms.Control winFormPartentControl = parent as System.Windows.Forms.Control;
+      System.Windows.Forms.Control winFormParentControl = parent as System.Windows.Forms.Control;
       // A parent that is neither a WinForms nor a WPF control matches no branch, and nothing is
       // shown.
       System.Windows.Controls.Control wpfParentControl = parent as System.Windows.Controls.Control;
 
-      if (winFormPartentControl != null)
+      if (winFormParentControl != null)
       {
         // Null and empty topics both open the file at its default page.
         if (helpTopic == null)
         {
-          Help.ShowHelp(winFormPartentControl, helpFileName);
+          Help.ShowHelp(winFormParentControl, helpFileName);
         }
         else if (helpTopic.Length == 0)
         {
-          Help.ShowHelp(winFormPartentControl, helpFileName);
+          Help.ShowHelp(winFormParentControl, helpFileName);
         }
         else
         {
-          Help.ShowHelp(winFormPartentControl, helpFileName, helpTopic);
+          Help.ShowHelp(winFormParentControl, helpFileName, helpTopic);
         }
       }
       else if (wpfParentControl != null)
