@@ -84,7 +84,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
 					object punkDummy = null;
 					// The IID comes from the interface's COM GUID, which QueryGlobalService uses
 					// to look up the message sink.
-					Guid iid = new Guid(typeof(IStatusMessageSink3).GUID.ToString());
+					Guid iid = typeof(IStatusMessageSink3).GUID;
 					componentIntegrator.QueryGlobalService(ref iid, ref punkDummy);
 					// MsgLog is initialized only when the sink service exists.
 					if (punkDummy != null)
@@ -196,8 +196,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
       // Null or empty topics return null, so the file opens without a topic.
       if (helpTopic != null && helpTopic.Length > 0)
       {
-        char[] s = { '_' };
-        string[] tmpHelpId = helpTopic.Split(s);
+        string[] tmpHelpId = helpTopic.Split('_');
         // Only the first underscore-separated segment is replaced by the configured prefix. For
         // example, "216540_WINDOWS_DIALOG_40_MAIN_MENU_USERS" with prefix "ABC" becomes
         // "ABC_WINDOWS_DIALOG_40_MAIN_MENU_USERS". A topic without any underscore becomes just the
