@@ -71,8 +71,8 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
 			{
         if (showDummyDialog)
         {
-          using (DummyForm m = new DummyForm())
-            m.ShowDialog();
+          using (DummyForm dummyForm = new DummyForm())
+            dummyForm.ShowDialog();
         }
 
 				IComponentIntegrator componentIntegrator = pUnkRunContext as IComponentIntegrator;
@@ -81,18 +81,18 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
 				if (componentIntegrator != null)
 				{
 					//Try and open messagelog
-					object punkDummy = null;
+					object punkMessageSink = null;
 					// The IID comes from the interface's COM GUID, which QueryGlobalService uses
 					// to look up the message sink.
 					Guid iid = typeof(IStatusMessageSink3).GUID;
-					componentIntegrator.QueryGlobalService(ref iid, ref punkDummy);
+					componentIntegrator.QueryGlobalService(ref iid, ref punkMessageSink);
 					// MsgLog is initialized only when the sink service exists.
-					if (punkDummy != null)
-						MsgLog.Initialize(punkDummy);
+					if (punkMessageSink != null)
+						MsgLog.Initialize(punkMessageSink);
 
           //Find installation path
-          IInstallationInfo ii = componentIntegrator as IInstallationInfo;
-          this.rootPath = ii.InstallationRootCatalog;
+          IInstallationInfo installationInfo = componentIntegrator as IInstallationInfo;
+          this.rootPath = installationInfo.InstallationRootCatalog;
 
 					//Get Localisation information
 					ILanguageManager languageManager = locator.LocateService(typeof(ILanguageManager)) as ILanguageManager;
@@ -133,7 +133,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
       // The previous cursor is restored after the help call returns or the warning is logged.
       Cursor.Current = Cursors.WaitCursor;
 
-      string helpEntry = BuildHelpPath(helpTopic);
+      string helpEntry = BuildHelpTopic(helpTopic);
 
       //MasterHelpFilePath = installation path + helpPath + localID + helpFile
       string EnglishHelpFile = String.Format("{0}\\{1}\\{2}\\{3}", this.rootPath, this.helpPath, "en", this.helpFile);
@@ -191,7 +191,7 @@ namespace Lornevia.FormsAndControls.HelpMgr.HelpMgr
     /// </summary>
     /// <param name="helpTopic"></param>
     /// <returns></returns>
-    private string BuildHelpPath(string helpTopic)
+    private string BuildHelpTopic(string helpTopic)
     {
       // Null or empty topics return null, so the file opens without a topic.
       if (helpTopic != null && helpTopic.Length > 0)
